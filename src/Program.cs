@@ -10,8 +10,7 @@ namespace RemovePyrocamDriver
     {
         static void Main(string[] args)
         {
-            // Any version not matched below, including 6.x beyond minor 1, keeps the plain system
-            // folder as the folder that gets scanned.
+            // Each version's driver store is below the system folder.
             string repositoryPath = Environment.GetFolderPath(Environment.SpecialFolder.System);
             int majorVersion = Environment.OSVersion.Version.Major;
 
@@ -36,6 +35,8 @@ namespace RemovePyrocamDriver
                                 }
                             // Windows 7, 2008 Server
                             case 1:
+                            // Windows 8 and later, when reported as 6.2 or 6.3
+                            default:
                                 {
                                     repositoryPath = Path.Combine(repositoryPath, "DriverStore\\FileRepository");
                                     break;
@@ -46,6 +47,8 @@ namespace RemovePyrocamDriver
             
                     default :
                     {
+                            // Windows 10 and later
+                            repositoryPath = Path.Combine(repositoryPath, "DriverStore\\FileRepository");
                             break;
                             }
             }
@@ -81,9 +84,9 @@ namespace RemovePyrocamDriver
                             // time, in the order the .inf files are listed.
                             process.WaitForExit();
                         }
-                        catch
+                        catch (Exception exception)
                         {
-
+                            Console.Error.WriteLine(exception.Message);
                         }
                     }
                 }
