@@ -8,6 +8,7 @@ namespace RemovePyrocamDriver.Tests
     public class ProgramTests
     {
         static readonly string Root = Path.Combine(AppContext.BaseDirectory, "..", "..", "..", "..");
+        static readonly string Exe = Path.Combine(Root, "src", "bin", "Debug", "net48", "RemovePyrocamDriver.exe");
 
         static Process Run(string exe, string workingDirectory)
         {
@@ -21,9 +22,7 @@ namespace RemovePyrocamDriver.Tests
         [Fact]
         public void EndsWithUnhandledExceptionWhenNoDriverStoreIsFound()
         {
-            string exe = Path.Combine(Root, "src", "bin", "Debug", "net48", "RemovePyrocamDriver.exe");
-
-            using (Process process = Run(exe, AppContext.BaseDirectory))
+            using (Process process = Run(Exe, AppContext.BaseDirectory))
             {
                 string standardError = process.StandardError.ReadToEnd();
                 process.WaitForExit();
@@ -45,7 +44,7 @@ namespace RemovePyrocamDriver.Tests
             Directory.CreateDirectory(Path.Combine(repositoryPath, "other"));
             File.WriteAllText(Path.Combine(repositoryPath, "PyroCam 1", "pyrocam.inf"), "");
             File.WriteAllText(Path.Combine(repositoryPath, "other", "other.inf"), "");
-            File.Copy(Path.Combine(Root, "src", "bin", "Debug", "net48", "RemovePyrocamDriver.exe"), Path.Combine(directory, "RemovePyrocamDriver.exe"));
+            File.Copy(Exe, Path.Combine(directory, "RemovePyrocamDriver.exe"));
             File.Copy(Path.Combine(Root, "stubs", "bin", "Debug", "net48", "dpinst.exe"), Path.Combine(directory, "dpinst.exe"));
 
             using (Process process = Run(Path.Combine(directory, "RemovePyrocamDriver.exe"), directory))
